@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityMyUnityAds;
+
+public class UnityAdsDemoInit : MonoBehaviour
+{
+    private void Start()
+    {
+        // ## iOS & Android Game ID: 웹에서 생성
+        UnityAdsManager.Init("YOUR_UNITY_GAME_ID", string.Empty);
+
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+    }
+}
