@@ -293,13 +293,14 @@ public class SaveManager : MonoBehaviour
         aesObj.Mode = CipherMode.CBC;
         aesObj.Key = Encoding.UTF8.GetBytes(AesKey);
         aesObj.IV = Encoding.UTF8.GetBytes(AesIV);
-        // Ciphertext is at least as long as the plaintext, so the buffer fits it. Trailing bytes
+        // Ciphertext is at least as long as the plaintext, so the buffer fits it. One Read may
+        // return only part of the data, so reading goes on until the stream ends. Trailing bytes
         // stay zero, and Game.Load reads only the fields it needs.
         byte[] ret = new byte[org.Length];
         using (var ms = new MemoryStream(org))
         using (var cryptStream = new CryptoStream(ms, aesObj.CreateDecryptor(), CryptoStreamMode.Read))
         {
-            cryptStream.Read(ret, 0, ret.Length);
+            cryptStream.ReadAtLeast(ret, ret.Length, false);
         }
         return ret;
     }

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty world, a fresh save folder and captured output, and drives the
+/// scenes of example/ as the host does.
+/// </summary>
+public abstract class World : IDisposable
+{
+    protected readonly StringWriter Output = new StringWriter();
+    private readonly TextWriter _console = Console.Out;
+
+    protected World()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Console.SetOut(Output);
+    }
+
+    /// <summary>
+    /// Registers the build's scenes, loads scene 0 and runs one frame, as the host starts.
+    /// </summary>
+    protected void Start(string build = "game")
+    {
+        Scenes.Register(build);
+        Engine.Boot(0);
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// Host commands, each followed by one frame.
+    /// </summary>
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Program.Run(command);
+        }
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(_console);
+    }
+}
