@@ -135,6 +135,7 @@ public static class Program
                 + (text != null ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
                 + (image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "")
                 + (sprite != null ? " [" + (sprite.sprite != null ? sprite.sprite.name : "") + "] at " + go.transform.position : "")
+                + (go.transform.localScale.x != 1 ? " scale " + go.transform.localScale.x : "")
                 + (toggle != null ? (toggle.isOn ? " (on)" : " (off)") : "")
                 + (animator != null && animator.GetBool("Open") ? " (open)" : ""));
         }

@@ -309,10 +309,14 @@ public class GameManager : MonoBehaviour
                 _fixedUpdate = new Events.UnityAction(EmptyUpdate);
                 _expandUpdate = new Events.UnityAction(EmptyUpdate);
                 break;
-            // Game keeps the current _expandUpdate so an active expand timer goes on.
+            // Pause stops the expand timer, so Game starts it again while the bar is expanded.
             case GameState.Game:
                 _update = new Events.UnityAction(GameUpdate);
                 _fixedUpdate = new Events.UnityAction(GameFixedUpdate);
+                if (_currentExpandLevel > 0)
+                {
+                    _expandUpdate = new Events.UnityAction(BarExpandUpdate);
+                }
                 break;
             case GameState.Pause:
                 _update = new Events.UnityAction(EmptyUpdate);
@@ -393,8 +397,9 @@ public class GameManager : MonoBehaviour
                 float newX = _currentExpandLevel * DefineGame.expandSize + 1;
                 newScale = new Vector3(newX, 1, 1);
                 _bar.transform.localScale = newScale;
-                // Each pickup restarts the timer but BarExpandUpdate is not set here.
+                // Each pickup restarts the timer.
                 _currentExpandTime = 0.0f;
+                _expandUpdate = new Events.UnityAction(BarExpandUpdate);
                 _barLimit = _wallBroad - (_barWidth) * newX;
                 break;
         }
