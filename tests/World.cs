@@ -1,6 +1,10 @@
 using System;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
+using UnityMyMultiLanguage;
 using Xunit;
 
 // The engine stand-in is one static world, so tests run one at a time.
@@ -18,6 +22,8 @@ public abstract class World : IDisposable
     protected World()
     {
         Engine.Reset();
+        MLManager._Instance = null;
+        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Console.SetOut(Output);
     }
@@ -41,6 +47,21 @@ public abstract class World : IDisposable
         {
             Program.Run(command);
         }
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, for at most five seconds of real time: analytics
+    /// get ready on a worker thread, as the Firebase continuation does.
+    /// </summary>
+    protected bool FramesUntil(Func<bool> condition)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!condition() && watch.Elapsed.TotalSeconds < 5)
+        {
+            Engine.Frame();
+            Thread.Sleep(1);
+        }
+        return condition();
     }
 
     public void Dispose()
