@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityMyMultiLanguage;
@@ -47,6 +48,11 @@ public abstract class World : IDisposable
         {
             Program.Run(command);
         }
+    }
+
+    protected static bool Active(string name)
+    {
+        return Engine.Objects.Any(go => go.name == name && go.activeInHierarchy);
     }
 
     /// <summary>

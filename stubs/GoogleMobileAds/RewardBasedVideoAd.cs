@@ -7,7 +7,7 @@ namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd
     {
-        private static readonly RewardBasedVideoAd _instance = new RewardBasedVideoAd();
+        internal static RewardBasedVideoAd _instance = new RewardBasedVideoAd();
         private bool _isLoaded;
 
         public static RewardBasedVideoAd Instance { get { return _instance; } }

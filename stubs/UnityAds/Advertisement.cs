@@ -19,7 +19,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get; private set; }
+        public static bool isInitialized { get; internal set; }
         public static bool isShowing { get { return false; } }
 
         public static void Initialize(string gameId, bool testMode)

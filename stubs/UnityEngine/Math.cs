@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 right { get { return new Vector2(1, 0); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
@@ -53,7 +52,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
@@ -129,9 +127,7 @@ namespace UnityEngine
 
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
-        public static float Abs(float f) { return Math.Abs(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
     }
 
@@ -143,10 +139,5 @@ namespace UnityEngine
         /// A float between min and max, both included.
         /// </summary>
         public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
-
-        /// <summary>
-        /// An int from min up to, not including, max.
-        /// </summary>
-        public static int Range(int min, int max) { return _random.Next(min, max); }
     }
 }

@@ -49,11 +49,6 @@ namespace UnityEngine
     {
         Chinese,
         English,
-        French,
-        German,
-        Japanese,
-        Korean,
-        Spanish,
         ChineseSimplified,
         ChineseTraditional,
         Unknown
@@ -109,12 +104,9 @@ namespace UnityEngine
         internal static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         public static int GetInt(string key, int defaultValue = 0) { return (int)Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return (float)Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return (string)Get(key, defaultValue); }
         public static void SetInt(string key, int value) { _values[key] = value; }
-        public static void SetFloat(string key, float value) { _values[key] = value; }
         public static void SetString(string key, string value) { _values[key] = value; }
-        public static bool HasKey(string key) { return _values.ContainsKey(key); }
 
         private static object Get(string key, object defaultValue)
         {
@@ -275,10 +267,6 @@ namespace UnityEngine
             {
                 Console.WriteLine("[audio] " + name + " plays " + clip.name + (loop ? " (loop)" : ""));
             }
-        }
-
-        public void Stop()
-        {
         }
 
         public void PlayOneShot(AudioClip clip)
