@@ -77,7 +77,7 @@ public class GameJobTests : World
     {
         CultureInfo.CurrentUICulture = new CultureInfo("zh-TW");
         Start();
-        Assert.True(FramesUntil(() => Output.ToString().Contains("[analytics] user Player")));
+        Assert.True(FramesUntil(() => Output.ToString().Contains("[analytics] user Player") && Output.ToString().Contains("[ads] AdMob banner")));
         string output = Output.ToString();
         Assert.Contains("[analytics] collection on", output);
         Assert.Contains("[igaworks] plugin started", output);

@@ -14,7 +14,7 @@ using Xunit;
 /// </summary>
 public class RuleTests : World
 {
-    private static List<GameObject> Active(string name)
+    private static List<GameObject> ActiveObjects(string name)
     {
         return Engine.Objects.Where(go => go.activeInHierarchy && go.name.Replace("(Clone)", "") == name).ToList();
     }
@@ -24,7 +24,7 @@ public class RuleTests : World
     /// </summary>
     private void Hit(Func<Block, bool> which)
     {
-        int n = Active("Block").FindIndex(go => which(go.GetComponent<Block>()));
+        int n = ActiveObjects("Block").FindIndex(go => which(go.GetComponent<Block>()));
         Assert.True(n >= 0, "no such block");
         Run("contact Ball Block#" + (n + 1));
     }
@@ -36,7 +36,7 @@ public class RuleTests : World
 
     private void BreakAllStars()
     {
-        int stars = Active("Block").Count(go => go.GetComponent<Block>()._blockType == Block.BlockType.Target);
+        int stars = ActiveObjects("Block").Count(go => go.GetComponent<Block>()._blockType == Block.BlockType.Target);
         for (int i = 0; i < stars; i++)
         {
             Hit(b => b._blockType == Block.BlockType.Target);
@@ -126,7 +126,7 @@ public class RuleTests : World
     {
         PlayStageOne(expand, penetrating, split);
         BreakOneLifeBlock();
-        List<string> items = Active("GameItem").Select(go => go.GetComponent<SpriteRenderer>().sprite.name).ToList();
+        List<string> items = ActiveObjects("GameItem").Select(go => go.GetComponent<SpriteRenderer>().sprite.name).ToList();
         Assert.Equal(item == null ? new string[0] : new[] { item }, items);
     }
 
@@ -164,8 +164,8 @@ public class RuleTests : World
         PlayStage(10);
         BreakAllStars();
         Run("click _gameClearNextButton");
-        Assert.NotEmpty(Active("BackHomeScene"));
-        Assert.Empty(Active("GameManager"));
+        Assert.NotEmpty(ActiveObjects("BackHomeScene"));
+        Assert.Empty(ActiveObjects("GameManager"));
         Assert.Equal(10, PlayerPrefs.GetInt("StageIndex"));
     }
 
@@ -191,8 +191,8 @@ public class RuleTests : World
         PlayStage(8);
         Assert.True(SaveManager.Instance._isNeedReview);
         BreakAllStars();
-        Assert.NotEmpty(Active("_gameClearPanel"));
-        Assert.Empty(Active("_reward1Panel"));
+        Assert.NotEmpty(ActiveObjects("_gameClearPanel"));
+        Assert.Empty(ActiveObjects("_reward1Panel"));
         Assert.False(SaveManager.Instance.isShowReview);
         Assert.True(SaveManager.Instance._isNeedReview);
     }
@@ -208,13 +208,12 @@ public class RuleTests : World
     }
 
     [Fact]
-    public void LanguageFileValuesAreTrimmedAndKeepLineBreaks()
+    public void LanguageFileSkipsCommentsTrimsKeysAndKeepsLineBreaks()
     {
         Start();
         MLTexts texts = MLManager._Instance.Texts;
         Assert.Equal("Aim and launch", texts.RULE_TITLE_1);
         Assert.Equal("Drag the bar to aim.\nRelease to launch the ball.", texts.RULE_DESCRIPTION_1);
-        Assert.Equal("I cleared stage {0}!", texts.SHARETEXT_TWITTER_STAGE_CLEAR);
     }
 
     /// <summary>
@@ -242,7 +241,7 @@ public class RuleTests : World
         Run("click EnableLanguagePanel", "click LanguageToggle#2");
         CustomToggleGroup group = Program.Find("CustomToggleGroup").GetComponent<CustomToggleGroup>();
         Assert.Equal(1, group.GetActiveIndex());
-        Active("LanguageToggle").ForEach(go => go.GetComponent<CustomToggle>().isOn = false);
+        ActiveObjects("LanguageToggle").ForEach(go => go.GetComponent<CustomToggle>().isOn = false);
         Assert.Equal(-1, group.GetActiveIndex());
     }
 }

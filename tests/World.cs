@@ -17,7 +17,7 @@ using Xunit;
 /// </summary>
 public abstract class World : IDisposable
 {
-    protected readonly StringWriter Output = new StringWriter();
+    protected readonly Log Output = new Log();
     private readonly TextWriter _console = Console.Out;
 
     protected World()
@@ -73,5 +73,16 @@ public abstract class World : IDisposable
     public void Dispose()
     {
         Console.SetOut(_console);
+    }
+
+    /// <summary>
+    /// Captured output that a worker thread may write while a test reads it.
+    /// </summary>
+    protected sealed class Log : StringWriter
+    {
+        public override void Write(char value) { lock (this) base.Write(value); }
+        public override void Write(string value) { lock (this) base.Write(value); }
+        public override void Write(char[] buffer, int index, int count) { lock (this) base.Write(buffer, index, count); }
+        public override string ToString() { lock (this) return base.ToString(); }
     }
 }
