@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return o != null; }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Clone(original, null, null);
