@@ -186,6 +186,16 @@ public class RuleTests : World
     }
 
     [Fact]
+    public void BackgroundPauseSkipsTheVideoForThatPauseOnly()
+    {
+        PlayStage(8);
+        Run("touch 540 500", "release", "background", "foreground", "click _pauseResumeButton", "wait 0.3");
+        Assert.DoesNotContain("[ads] Unity Ads video shown", Output.ToString());
+        Run("click _pauseButton");
+        Assert.Contains("[ads] Unity Ads video shown", Output.ToString());
+    }
+
+    [Fact]
     public void ClearingAStageOtherThanTenDoesNotAskForAReview()
     {
         PlayStage(8);

@@ -164,10 +164,10 @@ public class UIManager : MonoBehaviour {
                                     SetInterstitialAd(false);
                                 })
                         );
-                        // The skip flag covers one pause only; it is cleared here so the next
-                        // pause shows the ad again.
-                        GameManager.instance.isSkipIntersitialAd = false;
                      }
+                     // The skip flag covers one pause only; it is cleared here so the next
+                     // pause shows the ad again.
+                     GameManager.instance.isSkipIntersitialAd = false;
                      AdMobManager.HideBannerView(AdMobManager.BannerType.TOP_BANNER);
                      AdMobManager.ShowBannerView(AdMobManager.BannerType.FOOTER_RECTANGLE);
                 }
