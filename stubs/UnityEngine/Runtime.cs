@@ -97,21 +97,52 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory for the run.
+    /// Kept in one file in Application.persistentDataPath, as a device keeps them between starts:
+    /// read when first used, written when a value is set; ints are JSON numbers, strings strings.
     /// </summary>
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        internal static Dictionary<string, object> _values;
 
         public static int GetInt(string key, int defaultValue = 0) { return (int)Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return (string)Get(key, defaultValue); }
-        public static void SetInt(string key, int value) { _values[key] = value; }
-        public static void SetString(string key, string value) { _values[key] = value; }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
+
+        private static string FilePath
+        {
+            get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
+        }
+
+        private static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (_values == null)
+                {
+                    _values = new Dictionary<string, object>();
+                    if (File.Exists(FilePath))
+                    {
+                        foreach (KeyValuePair<string, JsonElement> pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
+                        {
+                            _values[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? (object)pair.Value.GetInt32() : pair.Value.GetString();
+                        }
+                    }
+                }
+                return _values;
+            }
+        }
+
+        private static void Set(string key, object value)
+        {
+            Values[key] = value;
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(_values));
+        }
 
         private static object Get(string key, object defaultValue)
         {
             object value;
-            return _values.TryGetValue(key, out value) && value.GetType() == defaultValue.GetType() ? value : defaultValue;
+            return Values.TryGetValue(key, out value) && value.GetType() == defaultValue.GetType() ? value : defaultValue;
         }
     }
 
