@@ -49,6 +49,8 @@ public class LibraryJobTests : World
         Assert.Equal(1, Lines("[ads] AdMob rewarded video shown"));
         Assert.Equal(1, Lines("-> Get Video Reward !!"));
         Assert.Equal(1, Lines("-> Ad Close Rewarded Video !!"));
+        Run("click ShowRewardedVideoAd", "wait 0.1");
+        Assert.Equal(2, Lines("[ads] AdMob rewarded video shown"));
 
         string testId = Program.Find("_testId").GetComponent<Text>().text;
         Run("click ShowTopBanner", "click SetDisableAds");

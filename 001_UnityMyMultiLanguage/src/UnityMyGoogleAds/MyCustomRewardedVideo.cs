@@ -69,10 +69,14 @@ namespace UnityMyGoogleAds
                 _rewardedCallback();
         }
 
+        /// <summary>
+        /// A video shows once, so the next one is loaded after the close callback.
+        /// </summary>
         private void OnRewardedVideoClose(object sender, EventArgs e)
         {
             if (!ReferenceEquals(_closeCallback, null))
                 _closeCallback();
+            _rewardedVideo.LoadAd(AdMobManager._Instance.GetNewAdRequest(), _id);
         }
 
         /// <summary>
