@@ -197,7 +197,15 @@ public class SaveManager : MonoBehaviour
             {
                 Config.Load(r);
             }
-        } catch(Exception e){ }
+        } catch(Exception e){
+            // An unreadable config holds no hash, so it is written again from the game file on
+            // disk; otherwise Load would take the saved game as broken and overwrite it.
+            using (var fs = new FileStream(GetPath(GameFile), FileMode.Open, FileAccess.Read))
+            {
+                Config.HashFile = GetHash(fs);
+            }
+            SaveConfig();
+        }
     }
 
     private void LoadStageData()
