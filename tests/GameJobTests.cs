@@ -254,7 +254,11 @@ public class GameJobTests : World
         Run("part GameItem Bottom");
         Assert.Equal(0, Count("GameItem"));
 
-        Run("wait " + DefineGame.expandTime.ToString(CultureInfo.InvariantCulture));
+        string expandTime = "wait " + DefineGame.expandTime.ToString(CultureInfo.InvariantCulture);
+        Run(expandTime);
+        Assert.Equal(1f, Program.Find("Bar").transform.localScale.x);
+
+        Run("contact Ball Block#1", "contact GameItem Bar", "touch 540 960", "release", "click _pauseButton", "click _pauseResumeButton", "wait 0.3", expandTime);
         Assert.Equal(1f, Program.Find("Bar").transform.localScale.x);
     }
 
@@ -362,6 +366,12 @@ public class GameJobTests : World
         Assert.Equal(Hash(game), StoredHash(config));
         Assert.Equal(10, SaveManager.Instance.stageFileNames.Count);
         Assert.DoesNotContain("File損壞", Output.ToString());
+
+        File.WriteAllBytes(config, File.ReadAllBytes(config)[..10]);
+        Engine.Reset();
+        Start();
+        Assert.Contains("StageSaveObjects", SaveManager.Instance.Game.JsonStageData);
+        Assert.Equal(Hash(game), StoredHash(config));
 
         byte[] changed = File.ReadAllBytes(game);
         changed[0] ^= 1;
