@@ -22,6 +22,7 @@ public class Block : MonoBehaviour
     private SpriteRenderer _spriteRenderer;
     private Vector2 _TargetPos;
     public bool _dropBlock;
+    private bool _isRemoved;
 
     private void Awake()
     {
@@ -118,6 +119,10 @@ public class Block : MonoBehaviour
 
     private void RemoveSelf()
     {
+        // Several balls may touch the block before Destroy takes effect; it is removed once.
+        if (_isRemoved)
+            return;
+        _isRemoved = true;
         // The block leaves the content list before the warning check, so the check no longer
         // counts it; for a Target this also runs the stage-clear check.
         GameManager.instance._contentManager.RemoveBlock(_collider2D);

@@ -141,8 +141,7 @@ public class GameManager : MonoBehaviour
                 GoogleAnalyticsManager.LogIntEvent("Stage_Start", "Stage_Id", _currentStageIndex);
                 break;
             case GameMode.Marathon:
-                // The level number is padded on the left to 32 characters before formatting.
-                _uIManager.SetStafeTitle(string.Format(_marathonTitleFormat, _marathonLevel.ToString(string.Empty).PadLeft(32)));
+                _uIManager.SetStafeTitle(string.Format(_marathonTitleFormat, _marathonLevel.ToString(string.Empty)));
                 break;
         }
         _uIManager.SetPlayTime(_playTime);
