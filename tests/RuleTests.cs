@@ -8,7 +8,7 @@ using UnityMyMultiLanguage;
 using Xunit;
 
 /// <summary>
-/// Rules of the game that the jobs' own tests do not reach: edge cases of the save list, item
+/// Rules of the game that the other tests do not reach: edge cases of the save list, item
 /// bands and limits, the last stage, the result-ad count, the review flag, stages without rules,
 /// language files and the picker's toggle group.
 /// </summary>

@@ -11,9 +11,9 @@ using UnityMyMultiLanguage;
 using Xunit;
 
 /// <summary>
-/// Jobs 1-14 of JOBS.md: the game build driven through the host's commands.
+/// The game build driven through the host's commands.
 /// </summary>
-public class GameJobTests : World
+public class GameTests : World
 {
     /// <summary>
     /// Starts the game and plays the stage from the stage menu up to the launch; stages past the

@@ -8,9 +8,9 @@ using UnityMyMultiLanguage;
 using Xunit;
 
 /// <summary>
-/// Jobs 15-19 of JOBS.md: the libraries' demo builds and calls.
+/// The libraries' demo builds and calls.
 /// </summary>
-public class LibraryJobTests : World
+public class LibraryTests : World
 {
     private int Lines(string text)
     {
