@@ -135,7 +135,6 @@ public class ContentManager : MonoBehaviour
     {
         float baseAngle = ball.GetCurrentVelocityAngle();
         float splitAngle = DefineGame.ballSplitAngle;
-        float shootForce = DefineGame.shootForce;
         // Each ball spawns two copies at plus and minus ballSplitAngle from its current heading;
         // the original keeps going.
         CopyBallSingle(ball, baseAngle + splitAngle);

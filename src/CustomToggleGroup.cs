@@ -20,7 +20,7 @@ public class CustomToggleGroup : ToggleGroup
 
         toggle.group = this;
         toggle.transform.SetParent(this.transform);
-        toggle.transform.localScale = new Vector3(1, 1, 1);
+        toggle.transform.localScale = Vector3.one;
     }
 
     /// <summary>

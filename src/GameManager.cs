@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
     {
         // The view width is fixed by the wall span; screens shorter than 16:9 use 16/9, and taller
         // ones get a larger size.
-        _cameraSize = (_wallBroad + _wallWidth) * Mathf.Max(Utility.GetScreenRate(), (float)16 / 9);
+        _cameraSize = (_wallBroad + _wallWidth) * Mathf.Max(Utility.GetScreenRate(), 16f / 9);
         Camera.main.orthographicSize = _cameraSize;
         _uIManager.Init();
         _contentManager.Init();
@@ -304,43 +304,43 @@ public class GameManager : MonoBehaviour
         switch (state)
         {
             case GameState.Start:
-                _update = new Events.UnityAction(StartUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = StartUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
             // Pause stops the expand timer, so Game starts it again while the bar is expanded.
             case GameState.Game:
-                _update = new Events.UnityAction(GameUpdate);
-                _fixedUpdate = new Events.UnityAction(GameFixedUpdate);
+                _update = GameUpdate;
+                _fixedUpdate = GameFixedUpdate;
                 if (_currentExpandLevel > 0)
                 {
-                    _expandUpdate = new Events.UnityAction(BarExpandUpdate);
+                    _expandUpdate = BarExpandUpdate;
                 }
                 break;
             case GameState.Pause:
-                _update = new Events.UnityAction(EmptyUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = EmptyUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
             case GameState.TapClear:
-                _update = new Events.UnityAction(EmptyUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = EmptyUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
             case GameState.TapOver:
-                _update = new Events.UnityAction(EmptyUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = EmptyUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
             case GameState.EndClear:
-                _update = new Events.UnityAction(EmptyUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = EmptyUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
             case GameState.EndOver:
-                _update = new Events.UnityAction(EmptyUpdate);
-                _fixedUpdate = new Events.UnityAction(EmptyUpdate);
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _update = EmptyUpdate;
+                _fixedUpdate = EmptyUpdate;
+                _expandUpdate = EmptyUpdate;
                 break;
         }
         _gameState = state;
@@ -377,16 +377,16 @@ public class GameManager : MonoBehaviour
     /// <para>1. 棒子擴增尺寸</para></param>
     private void SetBarExpandState(BarState barState)
     {
-        Vector3 newScale = new Vector3(1, 1, 1);
+        Vector3 newScale = Vector3.one;
         switch (barState)
         {
             case BarState.Normal:
                 _currentExpandLevel = 0;
-                newScale = new Vector3(1, 1, 1);
+                newScale = Vector3.one;
                 _bar.transform.localScale = newScale;
                 // Normal limit: 7.645 - 1.875 = 5.77.
                 _barLimit = _wallBroad - _barWidth;
-                _expandUpdate = new Events.UnityAction(EmptyUpdate);
+                _expandUpdate = EmptyUpdate;
                 break;
             case BarState.Expand:
                 _currentExpandLevel += 1;
@@ -398,7 +398,7 @@ public class GameManager : MonoBehaviour
                 _bar.transform.localScale = newScale;
                 // Each pickup restarts the timer.
                 _currentExpandTime = 0.0f;
-                _expandUpdate = new Events.UnityAction(BarExpandUpdate);
+                _expandUpdate = BarExpandUpdate;
                 _barLimit = _wallBroad - (_barWidth) * newX;
                 break;
         }
@@ -414,12 +414,12 @@ public class GameManager : MonoBehaviour
             // A new pickup while one is active restarts the timer from zero.
             _currentPenetratingTime = 0.0f;
             _contentManager.TogglePenetrating(true);
-            _penetratingUpdate = new Events.UnityAction(BallPenetratingUpdate);
+            _penetratingUpdate = BallPenetratingUpdate;
         }
         else
         {
             _contentManager.TogglePenetrating(false);
-            _penetratingUpdate = new Events.UnityAction(EmptyUpdate);
+            _penetratingUpdate = EmptyUpdate;
         }
     }
     /// <summary>

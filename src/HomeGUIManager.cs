@@ -4,7 +4,6 @@ using GoogleMobileAds.Api;
 using UnityMyGoogleAds;
 using UnityMyMultiLanguage;
 using UnityMyUnityAds;
-using System;
 using Firebase;
 
 /// <summary>
@@ -69,15 +68,15 @@ public class HomeGUIManager : MonoBehaviour {
             EnableAdPanel(true);
             UnityAdsManager.ShowAd(
                     UnityAdsManager.ZoneId.video,
-                    new Action(() => {
+                    () => {
                         EnableAdPanel(false);
-                    }),
-                    new Action(() => {
+                    },
+                    () => {
                         EnableAdPanel(false);
-                    }),
-                    new Action(() => {
+                    },
+                    () => {
                         EnableAdPanel(false);
-                    })
+                    }
             );
             SaveManager.Instance.showTopInterstitialAd = false;
         }

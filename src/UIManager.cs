@@ -4,7 +4,6 @@ using GoogleMobileAds.Api;
 using UnityMyGoogleAds;
 using UnityMyMultiLanguage;
 using UnityMyUnityAds;
-using System;
 
 /// <summary>
 /// Drives every in-game screen: pause, clear, game over, rules, review requests, debug, and which
@@ -154,15 +153,15 @@ public class UIManager : MonoBehaviour {
                         SetInterstitialAd(true);
                         UnityAdsManager.ShowAd(
                                 UnityAdsManager.ZoneId.video,
-                                new Action(() => {
+                                () => {
                                     SetInterstitialAd(false);
-                                }),
-                                new Action(() => {
+                                },
+                                () => {
                                     SetInterstitialAd(false);
-                                }),
-                                new Action(() => {
+                                },
+                                () => {
                                     SetInterstitialAd(false);
-                                })
+                                }
                         );
                      }
                      // The skip flag covers one pause only; it is cleared here so the next
@@ -224,15 +223,15 @@ public class UIManager : MonoBehaviour {
             SetInterstitialAd(true);
             UnityAdsManager.ShowAd(
                     UnityAdsManager.ZoneId.video,
-                    new Action(()=>{
+                    ()=>{
                         SetInterstitialAd(false);
-                    }),
-                    new Action(()=>{
+                    },
+                    ()=>{
                         SetInterstitialAd(false);
-                    }),
-                    new Action(()=>{
+                    },
+                    ()=>{
                         SetInterstitialAd(false);
-                    })
+                    }
             );
         }
         PlayerPrefs.SetInt("ShowInterstitialCount", _showInterstitialAdCount);
@@ -247,10 +246,9 @@ public class UIManager : MonoBehaviour {
     /// empty list would cause a division by zero.
     /// </summary>
     public void SetBackground(int currentStageIndex) {
-        Image fontImage = _backGround;
         Sprite tartgetSprite = _backGrounds[currentStageIndex % _backGrounds.Length];
         _backGroundMask.sprite = tartgetSprite;
-        fontImage.sprite = tartgetSprite;
+        _backGround.sprite = tartgetSprite;
     }
 
     public void ShowPause() {
